@@ -62,12 +62,12 @@ namespace WekaDataSetIntersection
 
         private static object gettitle(string v)
         {
-            // Cuts at the first dot, then keeps the text after the last backslash, for example
-            // "...\DGATrain0.arff" becomes "DGATrain0".
+            // Cuts at the first dot, then keeps the text after the last directory separator, for
+            // example "...\DGATrain0.arff" becomes "DGATrain0".
             int k = v.IndexOf('.');
             if (k > 0)
                 v = v.Substring(0, k);
-            k = v.LastIndexOf('\\');
+            k = v.LastIndexOf(Path.DirectorySeparatorChar);
             if (k > 0)
                 v = v.Substring(k + 1);
             return v;

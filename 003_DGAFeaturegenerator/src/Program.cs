@@ -846,7 +846,7 @@ namespace DGA_Feature_generator
                 // The family name is the file name without folder and ".txt". For
                 // "C:\data\zeus.txt" it is "zeus". Only the first classnumber files returned by
                 // GetFiles are read.
-                int fl = allfiles[i].LastIndexOf("\\");
+                int fl = allfiles[i].LastIndexOf(Path.DirectorySeparatorChar);
                 string DNs = allfiles[i].Substring(fl + 1, allfiles[i].Length - fl - 5);
                 lock (Setting.familiset)
                 {
