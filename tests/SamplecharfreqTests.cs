@@ -1,5 +1,5 @@
-using System.Collections.Generic;
-using DGA_Feature_generator;
+using System;
+using System.IO;
 using Xunit;
 
 namespace Tests
@@ -7,22 +7,21 @@ namespace Tests
     public class SamplecharfreqTests : TestBase
     {
         [Fact]
-        public void MeanCharacterCountsOfTwoLists()
+        public void MeanCharacterCountsOfEachList()
         {
-            Setting.make_all_features_false();
-            Setting.statistic_info = true;
-            var program = typeof(Sample_char_freq.Program);
-            var first = (Dictionary<char, double>)Call(program, "Calculate_Avg", Call(program, "LoadDomains", Write("A.txt", "google.com", "gmail.com")));
-            var second = (Dictionary<char, double>)Call(program, "Calculate_Avg", Call(program, "LoadDomains", Write("B.txt", "a1-b.org")));
+            string a = Write("A.txt", "google.com", "gmail.com");
+            string b = Write("B.txt", "a1-b.org");
+            var output = CaptureOutput();
+            Console.SetIn(new StringReader(""));
+            Call(typeof(Sample_char_freq.Program), "Main", (object)new[] { a, b });
 
-            Assert.Equal(38, first.Count);
-            Assert.Equal(1.5, first['g']);
-            Assert.Equal(1, first['o']);
-            Assert.Equal(0.5, first['m']);
-            Assert.Equal(0, first['.']);
-            Assert.Equal(1, second['1']);
-            Assert.Equal(1, second['-']);
-            Assert.Equal(0, second['g']);
+            string[] blocks = output.ToString().Split("neworder = {");
+            Assert.Equal(3, blocks.Length);
+            Assert.Contains("\n'g'\t[1.5]\n'h'\t[0]\n", blocks[1]);
+            Assert.Contains("\n'm'\t[0.5]\n'n'\t[0]\n'o'\t[1]\n", blocks[1]);
+            Assert.Contains("};\n%" + a + "\n", blocks[1]);
+            Assert.StartsWith("'0'\t[0]\n'1'\t[1]\n", blocks[2]);
+            Assert.Contains("\n'-'\t[1]\n'.'\t[0]\n};\n%" + b + "\n", blocks[2]);
         }
     }
 }

@@ -23,6 +23,8 @@ namespace Sample_char_freq
                         @"E:\NotCompleteCode\DGA\DatasetOnlyfamily\qakbot.txt",
                         @"E:\NotCompleteCode\DGA\DatasetOnlyfamily\ramnit.txt",
                         @"E:\NotCompleteCode\DGA\DatasetOnlyfamily\ranbyus.txt"};
+                if (args.Length > 0)
+                    ablName = args;
 
                 Setting.make_all_features_false();//We need all special alphabet feature disabled.
                 Setting.statistic_info = true;

@@ -17,6 +17,8 @@ namespace WekaDataSetIntersection
                                             "C:\\Users\\user\\Desktop\\DGA\\Result\\Res2\\Dataset\\DGATrain4.arff",
                                             "C:\\Users\\user\\Desktop\\DGA\\Result\\Res2\\Dataset\\DGATrain5.arff",
                                             "C:\\Users\\user\\Desktop\\DGA\\Result\\Res2\\Dataset\\DGATrain6.arff" };
+            if (args.Length > 0)
+                files = args;
             Cal_intersection(files);
         }
 

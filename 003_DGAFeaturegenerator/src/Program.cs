@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -16,9 +18,29 @@ namespace DGA_Feature_generator
         public static List<Domain> D_Save_as_arff_train_and_test = null;
         static void Main(string[] args)
         {
-            // Loads the pronounceability dictionary and also writes both frequency tables to the
-            // working directory.
-            loaddic(Setting.dicPronounce, true);
+            // Each argument Name=value sets the Setting field of that name.
+            foreach (string arg in args)
+            {
+                int eq = arg.IndexOf('=');
+                if (eq > 0)
+                {
+                    FieldInfo field = typeof(Setting).GetField(arg.Substring(0, eq), BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                    field.SetValue(null, Convert.ChangeType(arg.Substring(eq + 1), field.FieldType, CultureInfo.InvariantCulture));
+                }
+            }
+            string mode = args.Length > 0 ? args[0] : "";
+            if (mode == "weka")
+                Weka_generate_Dateset();
+            else if (mode == "pronounce")
+                MethodePronouncablility_score();
+            else if (mode == "limitedgram")
+                MethodLimitedGram(int.Parse(args[1]));
+            else if (mode == "multigram")
+                MethodMultigram();
+            else
+                // Loads the pronounceability dictionary and also writes both frequency tables to the
+                // working directory.
+                loaddic(Setting.dicPronounce, true);
         }
 
         private static void Weka_generate_Dateset()

@@ -8,6 +8,14 @@ namespace WekaResultCom_class
     {
         static void Main(string[] args)
         {
+            if (args.Length > 2)
+            {
+                Setting.Actual_FilenamePath = args[0];
+                Setting.Classified_FilenamePath = args[1];
+                Setting.OutputAccuracy_filePah = args[2];
+                if (args.Length > 3)
+                    Setting.chechDinfoFile = File.Exists(Setting.DinfoFilepath = args[3]);
+            }
             if(File.Exists(Setting.Actual_FilenamePath))
             {
                 StartCompare(Setting.Actual_FilenamePath, Setting.Classified_FilenamePath);
