@@ -32,5 +32,18 @@ namespace Tests
             Assert.Contains(" F1=\t" + 6 / 9d, report);
             Assert.Contains("acc=\t0.7", report);
         }
+
+        [Fact]
+        public void MisclassifiedSamplesAreNamedFromDinfo()
+        {
+            Setting.chechDinfoFile = true;
+            Setting.DinfoFilepath = Write("Dinfo.csv", "0, 2, , legit$google.com", "1, 2, , dga$evil.com", "1, 2, , dga$evil.net");
+            Setting.OutputAccuracy_filePah = Path.Combine(Dir, "accuracy.txt");
+            var output = CaptureOutput();
+            Call(typeof(Program), "StartCompare", Write("actual.csv", "legit", "dga"), Classified("legit", "legit"));
+
+            Assert.Contains("dga as legit for evil.com,\tevil.net,\t", output.ToString());
+            Assert.DoesNotContain("google.com", output.ToString());
+        }
     }
 }

@@ -292,7 +292,8 @@ namespace DGA_Feature_generator
                 // arrangement counts below.
                 List<int> DiLag2 = new List<int>(DiLag);
                 DiLag2.Sort();
-                this.median = (DiLag2[DiLag2.Count / 2 - 1] + DiLag2[DiLag2.Count / 2]) / 2.0;
+                // An odd count takes the middle entry, an even count the mean of the two middle ones.
+                this.median = DiLag2.Count % 2 == 1 ? DiLag2[DiLag2.Count / 2] : (DiLag2[DiLag2.Count / 2 - 1] + DiLag2[DiLag2.Count / 2]) / 2.0;
             }
             else if (DiLag.Count == 1)
                 this.median = DiLag[0];
@@ -321,7 +322,7 @@ namespace DGA_Feature_generator
                     double xval = ((double)T1 / (double)T2) + 1;
                     if (T2 > 1)
                     {
-                        double sx = Math.Sqrt((double)(((T1) * (T1 - T2)) / ((T2 * T2) * (T2 - 1))));
+                        double sx = Math.Sqrt((double)((T1) * (T1 - T2)) / ((T2 * T2) * (T2 - 1)));
                         if (sx > 0)
                             Z_Above_Below_Median = (this.median + (this.median > xval ? 0.5 : -0.5) - xval) / sx;
                     }
@@ -389,6 +390,14 @@ namespace DGA_Feature_generator
             return (this._2Layer.Equals(other._2Layer) && this.Domain_family.Equals(other.Domain_family));
 
 
+        }
+
+        /// <summary>
+        /// Hashes the same two parts that Equals compares, so Distinct finds equal domains.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(this._2Layer, this.Domain_family);
         }
         private void Cal_Histogram(string D)
         {
@@ -537,13 +546,21 @@ namespace DGA_Feature_generator
         }
 
         /// <summary>
-        /// Returns an all-zero array sized to the tree's count.
+        /// Counts every occurrence of each gram of the tree in the name, overlaps included, in the
+        /// column that the tree holds for that gram: "aa" in "aaa" counts 2.
         /// </summary>
         internal int[] Counteach(RedBlackCS.RedBlack allPossiblegrams)
         {
 
             int size = allPossiblegrams.getCount();
             int[] counter = new int[size];
+            for (int i = 0; i < _2Layer.Length; i++)
+                for (int j = i + 1; j <= _2Layer.Length; j++)
+                {
+                    object column = allPossiblegrams.GetData(_2Layer.Substring(i, j - i));
+                    if (column != null)
+                        counter[(int)column]++;
+                }
 
             return counter;
 
@@ -671,6 +688,8 @@ namespace DGA_Feature_generator
                 }
 				str += val + ", ";
 
+                // The second gram starts at 0 too, so one that the domain lacks is written as 0.
+                val = 0;
                 if (Dic.ContainsKey(keyValuePair1))
                 {
                     val = Dic[keyValuePair1];

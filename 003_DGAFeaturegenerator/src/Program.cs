@@ -781,7 +781,7 @@ namespace DGA_Feature_generator
 
         private static void MakeFeatures(List<Domain> LD)
         {
-            List<Dictionary<string, int>> DomainssetSuffix_Freq = new List<Dictionary<string, int>>();
+            List<Dictionary<string, int>> DomainssetSuffix_Freq = new List<Dictionary<string, int>>(new Dictionary<string, int>[LD.Count]);
             List<string> suffixset = new List<string>();
             Parallel.For(0, LD.Count, (int i) =>
             {
@@ -795,9 +795,9 @@ namespace DGA_Feature_generator
                     else
                         Domain_suffixFreq.Add(Suffixset[j], 1);
                 }
-                // Lists are added under the lock in completion order, not in LD order.
+                // Each domain's counts go to its own position, so the rows keep LD order.
                 lock (DomainssetSuffix_Freq)
-                    DomainssetSuffix_Freq.Add(Domain_suffixFreq);
+                    DomainssetSuffix_Freq[i] = Domain_suffixFreq;
             });
             for (int i = 0; i < DomainssetSuffix_Freq.Count; i++)
             {

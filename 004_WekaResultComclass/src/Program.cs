@@ -164,6 +164,7 @@ namespace WekaResultCom_class
                                         {
                                             s += l[i] + ",\t";
                                         }
+                                        Console.WriteLine(s);
                                     }
                                     else
                                         Console.WriteLine("The sample not found in Dinfo File.");
@@ -196,7 +197,7 @@ namespace WekaResultCom_class
                         sum0 += res[i][j];
                     }
                 }
-                stri += "\n^\n|Actual\n\n\n";
+                stri += sum0 + "\n^\n|Actual\n\n\n";
                 // Class 0 is the positive class: TP=res[0][0], FN=res[0][1], FP=res[1][0],
                 // TN=res[1][1]. With TP=8, FN=2, FP=1, TN=9: acc=0.85, TPR=0.8, F1=16/19≈0.842,
                 // MCC=70/√9900≈0.704. A zero denominator gives NaN or Infinity, not an exception.
