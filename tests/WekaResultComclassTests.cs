@@ -7,12 +7,12 @@ namespace Tests
 {
     public class WekaResultComclassTests : TestBase
     {
-        // Rows of a classified ARFF file: the values, the empty field, the predicted class and one
-        // more field.
+        // Rows of a classified ARFF file: the values, the test row's unknown class, the predicted
+        // class and one more field.
         private string Classified(params string[] predicted)
         {
             return Write("classified.arff", new[] { "@relation dga", "@attribute class {legit, dga}", "@data" }
-                .Concat(predicted.Select((p, i) => i + ", 2, , " + p + ", 1")).ToArray());
+                .Concat(predicted.Select((p, i) => i + ", 2, ?, " + p + ", 1")).ToArray());
         }
 
         [Fact]
@@ -37,7 +37,7 @@ namespace Tests
         public void MisclassifiedSamplesAreNamedFromDinfo()
         {
             Setting.chechDinfoFile = true;
-            Setting.DinfoFilepath = Write("Dinfo.csv", "0, 2, , legit$google.com", "1, 2, , dga$evil.com", "1, 2, , dga$evil.net");
+            Setting.DinfoFilepath = Write("Dinfo.csv", "0, 2, legit$google.com", "1, 2, dga$evil.com", "1, 2, dga$evil.net");
             Setting.OutputAccuracy_filePah = Path.Combine(Dir, "accuracy.txt");
             var output = CaptureOutput();
             Call(typeof(Program), "StartCompare", Write("actual.csv", "legit", "dga"), Classified("legit", "legit"));

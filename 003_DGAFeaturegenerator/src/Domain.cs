@@ -299,14 +299,15 @@ namespace DGA_Feature_generator
                 this.median = DiLag[0];
             else
                 this.median = 0;
-            int count1 = 0, count2 = 0;
+            int count1 = 0, count2 = 0, runs = 0, side = 0;
             for (int i = 0; i < DiLag.Count; i++)
             {
 
                 double value = DiLag[i] - avg;
                 this.variance += value * value;
-                if (DiLag[i] > median) count1++;
-                else if (DiLag[i] < median) count2++;
+                // A new run starts where the entries cross from above the median to below it or back.
+                if (DiLag[i] > median) { count1++; if (side != 1) runs++; side = 1; }
+                else if (DiLag[i] < median) { count2++; if (side != -1) runs++; side = -1; }
 
             }
 
@@ -316,15 +317,16 @@ namespace DGA_Feature_generator
                 if (count2 > 0 || count1 > 0)
                 {
                     // Runs test on entries above and below the median; entries equal to the median
-                    // are in neither count. xval is the expected number of runs, 2·n1·n2/(n1+n2) +
-                    // 1. With 3 above and 2 below it is 12/5 + 1 = 3.4.
+                    // are in neither count. runs is the observed number of runs in text order and
+                    // xval the expected one, 2·n1·n2/(n1+n2) + 1. With 3 above and 2 below it is
+                    // 12/5 + 1 = 3.4.
                     int T1 = 2 * count2 * count1, T2 = count2 + count1;
                     double xval = ((double)T1 / (double)T2) + 1;
                     if (T2 > 1)
                     {
                         double sx = Math.Sqrt((double)((T1) * (T1 - T2)) / ((T2 * T2) * (T2 - 1)));
                         if (sx > 0)
-                            Z_Above_Below_Median = (this.median + (this.median > xval ? 0.5 : -0.5) - xval) / sx;
+                            Z_Above_Below_Median = (runs + (runs > xval ? 0.5 : -0.5) - xval) / sx;
                     }
 
                 }
@@ -336,7 +338,8 @@ namespace DGA_Feature_generator
             // 2 give 2.
             for (int i = 0; i < DiLag.Count; i++)
             {
-                double rk = 0;
+                // The sum for lag i starts with its j = i term, so lag 0 gives 1.
+                double rk = (DiLag[i] - avg) * (DiLag[0] - avg);
                 for (int j = i + 1; j < DiLag.Count; j++)
                 {
                     rk += (DiLag[j] - avg) * (DiLag[j - i] - avg);
@@ -603,9 +606,9 @@ namespace DGA_Feature_generator
         }
 
         /// <summary>
-        /// Built once and cached. The result always ends with ", " and the family, so it is never
-        /// empty and the cache check holds after the first call. The n-gram time spent here is
-        /// added onto the time spent in the constructor.
+        /// Built once and cached. Each value is followed by ", " and the family comes last, so the
+        /// result is not empty and the cache check holds after the first call. The n-gram time
+        /// spent here is added onto the time spent in the constructor.
         /// </summary>
         internal string arff_()
         {
@@ -660,7 +663,7 @@ namespace DGA_Feature_generator
                     + (Setting.Z_test_ab_median ? string.Format("{0:N2}", this.Z_Above_Below_Median) + ", " : "")
                     + (Setting.statistic_info ? this.Reverse_arangement_test + ", " : "")
                     + (Setting.usePronounceability ? this.syllables_Count + ", " : "")
-                    + ", " + this.Domain_family;
+                    + this.Domain_family;
                 return this.arff_stringval;
             }
             else return this.arff_stringval;

@@ -151,7 +151,7 @@ namespace DGA_Feature_generator
             Console.WriteLine("ARFF file is generated.");
             TimeSpan TS = DateTime.Now.Subtract(T0);
             Console.Write("Size reports:\n\t" + "# of domains:\t" + D.Count + "\n\t" +
-                (Setting.usePronounceability ? "PronDic:\t" + Setting.R1.getCount() + Setting.R2.getCount() : "") + "\n\t" +
+                (Setting.usePronounceability ? "PronDic:\t" + (Setting.R1.getCount() + Setting.R2.getCount()) : "") + "\n\t" +
                 (Setting.skipedGram ? "Skiped gram:\t" + Setting.usedskipedGram.Count : "") + "\n\t" +
                 (Setting.useBigram ? "Bigram gram:\t" + Setting.usedbigram.Count : "") + "\n\t" +
                 (Setting.skiped2gram ? "Skiped2 gram:\t" + Setting.usedskiped2Gram.Count : "") + "\n");
@@ -511,10 +511,10 @@ namespace DGA_Feature_generator
                         {
                             string line = D_Save_as_arff_train_and_test[i].arff_();
                             // This assumes arff_ puts the class last, after ", ". The test row
-                            // keeps every value before it and writes " ?" for the class, and lI +
+                            // keeps every value before it and writes ", ?" for the class, and lI +
                             // 2 skips the comma and space so only the class name goes to the csv.
                             int lI = line.LastIndexOf(",");
-                            wtest.WriteLine(line.Substring(0, lI) + " ?");
+                            wtest.WriteLine(line.Substring(0, lI) + ", ?");
                             wtest_Classes.WriteLine(line.Substring(lI + 2));
                             testcounter++;
                         }
@@ -572,7 +572,7 @@ namespace DGA_Feature_generator
             bool first = false;
             string[] LineBreak = sr.ReadToEnd().Split(new char[2] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             double AVG = 0;
-            double Max = 2;
+            double Max = double.MaxValue;
             double Min = -1;
             for (int i = 0; i < LineBreak.Length; i++)
             {
@@ -641,7 +641,7 @@ namespace DGA_Feature_generator
         {
             StreamReader sr = new StreamReader(path);
             int NL = 0, NC = 0;
-            string[] LineBreak = sr.ReadToEnd().Split(new char[1] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] LineBreak = sr.ReadToEnd().Split(new char[2] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             sr.Close();
             bool first = false;
             for (int i = 0; i < LineBreak.Length; i++)

@@ -89,7 +89,7 @@ namespace DGA_Feature_generator
                     for (int k = 0; k < ddt.Length; k += 2)
                     {
                         var key = prefix + ddt[k];
-                        var value = Convert.ToDouble(ddt[k + 1]);
+                        var value = Convert.ToDouble(ddt[k + 1], System.Globalization.CultureInfo.InvariantCulture);
                         obj.Add(key, value);
                     }
                 }
