@@ -155,7 +155,8 @@ namespace WekaResultCom_class
                                 {
                                     // Cuts one more trailing field from the key before looking the
                                     // sample up in Dinfo.
-                                    dinS = dinS.Substring(0, dinS.LastIndexOf(','));
+                                    if (dinS.LastIndexOf(',') > 0)
+                                        dinS = dinS.Substring(0, dinS.LastIndexOf(','));
                                     if (dinfoSample.ContainsKey(dinS))
                                     {
                                         string s = actual + " as " + line + " for ";
@@ -220,7 +221,11 @@ namespace WekaResultCom_class
                 Console.WriteLine(stri);
             }
             else
+            {
+                actualFileStream.Close();
+                classifiedFileStream.Close();
                 Console.WriteLine("error, No Classes detected.");
+            }
         }
         static int findindex(string cls, string[] classes)
         {
