@@ -572,14 +572,14 @@ namespace DGA_Feature_generator
             bool first = false;
             string[] LineBreak = sr.ReadToEnd().Split(new char[2] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             double AVG = 0;
-            double Max = double.MaxValue;
-            double Min = -1;
+            double Min = double.MaxValue;
+            double Max = -1;
             for (int i = 0; i < LineBreak.Length; i++)
             {
                 double score = Callculate_Prob(LineBreak[i].ToLower());
                 AVG += score;
-                if (score > Min) Min = score;
-                if (score < Max) Max = score;
+                if (score > Max) Max = score;
+                if (score < Min) Min = score;
                 sw.WriteLine(LineBreak[i] + " score is: " + score);
                 if (first)
                 {
@@ -588,7 +588,7 @@ namespace DGA_Feature_generator
                 else first = true;
                 System.Console.WriteLine("testing " + readpath + " file... " + (((double)(i * 100) / LineBreak.Length).ToString("n2")) + "%");
             }
-            System.Console.WriteLine("MAX: " + Min + ", MIN: " + Max + ", AVG: " + (AVG / LineBreak.Length));
+            System.Console.WriteLine("MAX: " + Max + ", MIN: " + Min + ", AVG: " + (AVG / LineBreak.Length));
             sr.Close();
             sw.Close();
         }
