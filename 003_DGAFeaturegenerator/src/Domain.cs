@@ -321,10 +321,10 @@ namespace DGA_Feature_generator
                     // xval the expected one, 2·n1·n2/(n1+n2) + 1. With 3 above and 2 below it is
                     // 12/5 + 1 = 3.4.
                     int T1 = 2 * count2 * count1, T2 = count2 + count1;
-                    double xval = ((double)T1 / (double)T2) + 1;
+                    double xval = ((double)T1 / T2) + 1;
                     if (T2 > 1)
                     {
-                        double sx = Math.Sqrt((double)((T1) * (T1 - T2)) / ((T2 * T2) * (T2 - 1)));
+                        double sx = Math.Sqrt((double)(T1 * (T1 - T2)) / ((T2 * T2) * (T2 - 1)));
                         if (sx > 0)
                             Z_Above_Below_Median = (runs + (runs > xval ? 0.5 : -0.5) - xval) / sx;
                     }

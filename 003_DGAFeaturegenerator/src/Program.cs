@@ -369,7 +369,7 @@ namespace DGA_Feature_generator
                     if (Dic != null && Dic.ContainsKey(MusedskipedGram.ElementAt(i).Key))
                         N_X[i]++;
                 }
-                N_X[i] = N_X[i] / (double)T;
+                N_X[i] = N_X[i] / T;
             });
             //Parallel
             double[] I = new double[MusedskipedGram.Count];
@@ -406,7 +406,7 @@ namespace DGA_Feature_generator
                 sorted = new List<KeyValuePair<string, double>>(from pair in MusedskipedGram orderby pair.Value descending select pair);
                 // Keeps the top FS_P percent by score, rounded down. With 480 grams and FS_P = 25,
                 // the first 120 are kept.
-                LimitPosition = (int)((double)sorted.Count * Setting.FS_P / 100d);
+                LimitPosition = (int)(sorted.Count * Setting.FS_P / 100d);
             }
             else
             {

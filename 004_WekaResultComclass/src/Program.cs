@@ -206,14 +206,14 @@ namespace WekaResultCom_class
                 {
                     stri += "MCC=\t" + ((res[0][0] * res[1][1] - res[1][0] * res[0][1]) / Math.Pow((res[0][0] + res[1][0]) * (res[0][0] + res[0][1]) * (res[1][1] + res[1][0]) * (res[1][1] + res[0][1]),0.5));
                     stri += "\n F1=\t" + (2 * res[0][0] / (2 * res[0][0] + res[1][0] + res[0][1]));
-                    stri += "\nacc=\t" + ((double)(res[1][1] + res[0][0]) / (res[1][1] + res[0][0] + res[1][0] + res[0][1]));
-                    stri += "\nTPR=\t" + ((double)(res[0][0]) / (res[0][0] + res[0][1]));
-                    stri += "\nSPC=\t" + ((double)(res[1][1]) / (res[1][0] + res[1][1]));
-                    stri += "\nPPV=\t" + ((double)(res[0][0]) / (res[0][0] + res[1][0]));
-                    stri += "\nNPV=\t" + ((double)(res[1][1]) / (res[1][1] + res[0][1]));
-                    stri += "\nFPR=\t" + ((double)(res[1][0]) / (res[1][0] + res[1][1]));
-                    stri += "\nFDR=\t" + ((double)(res[1][0]) / (res[1][0] + res[0][0]));
-                    stri += "\nFNR=\t" + ((double)(res[0][1]) / (res[0][1] + res[0][0]));
+                    stri += "\nacc=\t" + ((res[1][1] + res[0][0]) / (res[1][1] + res[0][0] + res[1][0] + res[0][1]));
+                    stri += "\nTPR=\t" + (res[0][0] / (res[0][0] + res[0][1]));
+                    stri += "\nSPC=\t" + (res[1][1] / (res[1][0] + res[1][1]));
+                    stri += "\nPPV=\t" + (res[0][0] / (res[0][0] + res[1][0]));
+                    stri += "\nNPV=\t" + (res[1][1] / (res[1][1] + res[0][1]));
+                    stri += "\nFPR=\t" + (res[1][0] / (res[1][0] + res[1][1]));
+                    stri += "\nFDR=\t" + (res[1][0] / (res[1][0] + res[0][0]));
+                    stri += "\nFNR=\t" + (res[0][1] / (res[0][1] + res[0][0]));
                 }
                 StreamWriter outputStrm = new StreamWriter(Setting.OutputAccuracy_filePah);
                 outputStrm.WriteLine(stri);
