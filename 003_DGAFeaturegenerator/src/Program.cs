@@ -900,7 +900,7 @@ namespace DGA_Feature_generator
             D.RemoveAll(x => x == null);
             Setting.familiset.RemoveAll(x => x == null);
             // Duplicates are removed by Domain's own equality, keeping the first occurrence.
-            D = new List<Domain>(Enumerable.Distinct(D));
+            D = new List<Domain>(D.Distinct());
             return D;
         }
     }

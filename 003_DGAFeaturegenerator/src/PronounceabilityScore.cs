@@ -22,8 +22,7 @@ namespace DGA_Feature_generator
 
         private string clean(string word)
         {
-            string rest = word.ToLower();
-            return rest;
+            return word.ToLower();
         }
 
         /// <summary>
@@ -69,7 +68,7 @@ namespace DGA_Feature_generator
             {
                 // Quotes, spaces and line breaks are dropped here, so keys and values cannot
                 // contain spaces.
-                jlines[i] = jlines[i].Replace('\r', ' ').Replace('\n', ' ').Replace('"', ' ').Replace(" ", ""); ;
+                jlines[i] = jlines[i].Replace('\r', ' ').Replace('\n', ' ').Replace('"', ' ').Replace(" ", "");
                 string[] dt = jlines[i].Split('}');
                 if(dt.Length > 1)
                     prefix_length -= dt.Length - 1;

@@ -74,14 +74,13 @@ namespace DGA_Feature_generator
         /// </summary>
         public static void make_all_features_false()
         {
-            bool f = false;
-            userhistogram = f;
-            useBigram = f;
-            Z_test_ab_median = f;
-            skipedGram = f;
-            usePronounceability = f;
-            skiped2gram = f;
-            statistic_info = f;
+            userhistogram = false;
+            useBigram = false;
+            Z_test_ab_median = false;
+            skipedGram = false;
+            usePronounceability = false;
+            skiped2gram = false;
+            statistic_info = false;
         }
 
         public static bool Generate_Dateset_info = false;
