@@ -682,31 +682,31 @@ namespace DGA_Feature_generator
 
             for (int i = 0; i < Nseq; i++)
             {
-                string keyValuePair = seq.ElementAt(i);
-                string keyValuePair1 = seq.ElementAt(Nseq + i);
+                string gram = seq.ElementAt(i);
+                string gram1 = seq.ElementAt(Nseq + i);
                 int val = 0;
-                if (Dic.ContainsKey(keyValuePair))
+                if (Dic.ContainsKey(gram))
                 {
-                    val = Dic[keyValuePair];
+                    val = Dic[gram];
                 }
 				str += val + ", ";
 
                 // The second gram starts at 0 too, so one that the domain lacks is written as 0.
                 val = 0;
-                if (Dic.ContainsKey(keyValuePair1))
+                if (Dic.ContainsKey(gram1))
                 {
-                    val = Dic[keyValuePair1];
+                    val = Dic[gram1];
                 }
                 str2 += val + ", ";
             }
 
             if (seq.Count % 2 == 1)
             {
-                string keyValuePair = seq.ElementAt(2 * Nseq);
+                string gram = seq.ElementAt(2 * Nseq);
                 int val = 0;
-                if (Dic.ContainsKey(keyValuePair))
+                if (Dic.ContainsKey(gram))
                 {
-                    val = Dic[keyValuePair];
+                    val = Dic[gram];
                 }
 				str2 += val + ", ";
             }

@@ -255,7 +255,7 @@ namespace DGA_Feature_generator
         {
             Dictionary<string, Dictionary<char, int>> tags = new Dictionary<string, Dictionary<char, int>>();
             Dictionary<string, Dictionary<char, int>> firstTags = new Dictionary<string, Dictionary<char, int>>();
-            Dictionary<string, double> famiminingsize = new Dictionary<string, double>();
+            Dictionary<string, double> familysize = new Dictionary<string, double>();
             for (int i = 0; i < d.Count; i++)
             {
                 if (!tags.ContainsKey(d[i].Domain_family))
@@ -265,11 +265,11 @@ namespace DGA_Feature_generator
                     // the seeded dictionaries.
                     firstTags.Add(d[i].Domain_family, d[i].getHiChar());
                     tags.Add(d[i].Domain_family, d[i].getHistogram());
-                    famiminingsize.Add(d[i].Domain_family, 1);
+                    familysize.Add(d[i].Domain_family, 1);
                 }
                 else
                 {
-                    famiminingsize[d[i].Domain_family]++;
+                    familysize[d[i].Domain_family]++;
                     Dictionary<char, int> Dic = tags[d[i].Domain_family];
                     for (int j = 0; j < d[i].DiValue.Count; j++)
                     {
@@ -295,7 +295,7 @@ namespace DGA_Feature_generator
                 }
                 string line = tags.ElementAt(i).Key;
                 for (int j = 0; j < Dic.Count; j++)
-                    line += ", " + (Dic.ElementAt(j).Value / famiminingsize.ElementAt(i).Value);
+                    line += ", " + (Dic.ElementAt(j).Value / familysize.ElementAt(i).Value);
                 SW.WriteLine(line);
             }
             SW.WriteLine();
@@ -312,7 +312,7 @@ namespace DGA_Feature_generator
                 }
                 string line = firstTags.ElementAt(i).Key;
                 for (int j = 0; j < Dic.Count; j++)
-                    line += ", " + (Dic.ElementAt(j).Value / famiminingsize.ElementAt(i).Value);
+                    line += ", " + (Dic.ElementAt(j).Value / familysize.ElementAt(i).Value);
                 SW.WriteLine(line);
             }
             SW.Close();
